@@ -1,0 +1,19 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class zlock : MonoBehaviour {
+	
+	/// <summary>
+	/// Pins the body to z = 0 on every physics step.
+	/// </summary>
+	void FixedUpdate () {
+		
+		rigidbody.position = new Vector3(rigidbody.position.x, rigidbody.position.y, 0);
+		
+		Quaternion rotation = rigidbody.rotation;
+		rotation.z = 0;
+		rigidbody.rotation = rotation;
+		
+	}
+}
