@@ -150,8 +150,8 @@ public class winLost : MonoBehaviour {
 		
 	
 		
-		// This branch runs on every frame of the zeroth second, so the sound is guarded by
-		// playOnce but Destroying is started again each frame until this component is disabled.
+		// This branch runs on every frame of the zeroth second, so the sound and Destroying are
+		// guarded by playOnce.
 		if (levelTimer - hittime == 0 && counterScore >= maxLevelScore){
 			
 			winText.guiTexture.enabled = true;
@@ -165,6 +165,7 @@ public class winLost : MonoBehaviour {
 			}
 			
 			if (!playOnce) {
+				StartCoroutine(Destroying()); 
 				if (UnityEngine.Random.value < 0.5){
 				this.audio.PlayOneShot(winSound, 1f);
 				playOnce = true;
@@ -177,7 +178,6 @@ public class winLost : MonoBehaviour {
 			if (winEffect) winEffect.SetActive(true);
 			Camera.main.GetComponent<clickdetecting>().enabled = false;
 			container.GetComponent<instantiate>().enabled = false;
-			StartCoroutine(Destroying()); 
 			
 		} else if (levelTimer - hittime == 0 && counterScore < maxLevelScore){
 			
