@@ -13,7 +13,6 @@ Console.WriteLine("level loaded: " + Application.loadedLevel);
 if (!w.gameObject) return;
 Console.WriteLine($"win text: {w.winText.enabled}, lost picture: {w.winText2.enabled && w.winText2.texture == w.LostPicture}");
 foreach (var g in new[] { w.nextlevel, w.restart, w.backtomenu, w.glass, w.bubblefilter }) Console.WriteLine($"{g.name}: {g.activeSelf}");
-foreach (Transform piece in w.container.transform) Console.WriteLine($"{piece.gameObject.name} at {piece.position.x}, {piece.position.y}, {piece.position.z}");
 Console.WriteLine($"sounds: {string.Join(", ", w.audio.played.Select(c => c.name))}; killredlevel: {PlayerPrefs.GetInt("killredlevel")}");
 
 public static class Level {
@@ -24,7 +23,6 @@ public static class Level {
 		return g;
 	}
 
-	// Loads the level, builds its scene's objects and sets winLost's fields as the inspector does.
 	public static winLost Build(int level, string score, bool testApp) {
 		Application.LoadLevelAsync(level);
 		Application.Frame();

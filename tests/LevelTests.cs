@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One class: the player loop's state is static, so these must not run in parallel.
 public class LevelTests {
 
 	static void RunUntil(double time) { while (Time.now < time) Application.Frame(); }
@@ -16,9 +15,9 @@ public class LevelTests {
 		var body = new GameObject("body").AddComponent<Rigidbody>();
 		body.gameObject.AddComponent<zlock>();
 		body.position = new Vector3(1, 2, 3);
-		body.rotation = new Quaternion { x = 0.1f, z = 0.5f, w = 0.8f };
+		body.rotation = Quaternion.Euler(0, 0, 90);
 		Application.Frame();
-		Assert.Equal((new Vector3(1, 2, 0), new Quaternion { x = 0.1f, w = 0.8f }), (body.position, body.rotation));
+		Assert.Equal((new Vector3(1, 2, 0), new Quaternion { w = 1 }), (body.position, body.rotation));
 	}
 
 	[Fact]

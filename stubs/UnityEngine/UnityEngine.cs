@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, not Unity: the members that src/ calls, and a plain player
-// loop (Application.Frame). Nothing is drawn, heard or simulated.
+// A stand-in for the Unity engine, not Unity: the members src/ calls and a plain player loop
+// (Application.Frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,7 +77,6 @@ public class Transform : Component, IEnumerable {
 	public Quaternion rotation;
 	public Transform parent;
 
-	// Copied: a child may be destroyed meanwhile.
 	public IEnumerator GetEnumerator() => GameObject.scene.Select(g => g.transform).Where(t => t.parent == this).ToArray().GetEnumerator();
 }
 
@@ -89,7 +88,6 @@ public class MonoBehaviour : Behaviour {
 
 	public void StartCoroutine(IEnumerator routine) => Resume(routine);
 
-	// Runs to the next yield, then waits.
 	internal static void Resume(IEnumerator routine) {
 		if (routine.MoveNext()) routines.Add((routine, Time.now + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
 	}
@@ -142,7 +140,19 @@ public struct Vector3 {
 	public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);
 }
 
-public struct Quaternion { public float x, y, z, w; }
+public struct Quaternion {
+	public float x, y, z, w;
+
+	// Unity's order: about z, then x, then y.
+	public Vector3 eulerAngles => new Vector3(MathF.Asin(2 * (w * x - y * z)), MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)), MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))) * (180 / MathF.PI);
+
+	public static Quaternion Euler(float x, float y, float z) {
+		var (sx, cx) = MathF.SinCos(x * MathF.PI / 360);
+		var (sy, cy) = MathF.SinCos(y * MathF.PI / 360);
+		var (sz, cz) = MathF.SinCos(z * MathF.PI / 360);
+		return new() { x = cz * cy * sx + cx * sy * sz, y = cz * cx * sy - cy * sx * sz, z = cx * cy * sz - cz * sx * sy, w = cx * cy * cz + sx * sy * sz };
+	}
+}
 public struct Color { public float r, g, b, a; public static Color white => new() { r = 1, g = 1, b = 1, a = 1 }; }
 
 public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
@@ -154,7 +164,7 @@ public static class Random { public static float value => System.Random.Shared.N
 public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 
 public static class Input {
-	public static KeyCode? keyUp; // the key the host released in this frame
+	public static KeyCode? keyUp;
 	public static bool GetKeyUp(KeyCode key) => keyUp == key;
 }
 
