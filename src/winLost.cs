@@ -270,7 +270,7 @@ public class winLost : MonoBehaviour {
 					 
 					this.particle.GetComponent<ParticleAnimator>().colorAnimation = modifiedColors;
 				
-					 GameObject particle = Instantiate(this.particle, child.transform.position, child.transform.rotation) as GameObject;
+					 Instantiate(this.particle, child.transform.position, child.transform.rotation);
 					
 					
 	
