@@ -185,12 +185,11 @@ public class winLost : MonoBehaviour {
 			killer.enable = false;
 			Camera.main.GetComponent<clickdetecting>().enabled = false;
 			
-			Component[] skinnedMeshes; 
-			skinnedMeshes = glass.GetComponentsInChildren(typeof(Transform)); 
+			Component[] glassParts = glass.GetComponentsInChildren(typeof(Transform)); 
 			
-			foreach (Transform bg in skinnedMeshes) {
+			foreach (Transform part in glassParts) {
 				Debug.Log("t0-");
-        			bg.renderer.enabled = true; 
+        			part.renderer.enabled = true; 
     			}		
 		
 			glass.SetActive(true);
