@@ -12,8 +12,7 @@ public class zlock : MonoBehaviour {
 		rigidbody.position = new Vector3(rigidbody.position.x, rigidbody.position.y, 0);
 		
 		Quaternion rotation = rigidbody.rotation;
-		rotation = Quaternion.Euler(rotation.eulerAngles.x, rotation.eulerAngles.y, 0);
-		rigidbody.rotation = rotation;
+		rigidbody.rotation = Quaternion.Euler(rotation.eulerAngles.x, rotation.eulerAngles.y, 0);
 		
 	}
 }
