@@ -11,8 +11,8 @@ public class zlock : MonoBehaviour {
 		
 		rigidbody.position = new Vector3(rigidbody.position.x, rigidbody.position.y, 0);
 		
-		Quaternion rotation = rigidbody.rotation;
-		rigidbody.rotation = Quaternion.Euler(rotation.eulerAngles.x, rotation.eulerAngles.y, 0);
+		Vector3 angles = rigidbody.rotation.eulerAngles;
+		rigidbody.rotation = Quaternion.Euler(angles.x, angles.y, 0);
 		
 	}
 }
